@@ -609,7 +609,8 @@ namespace CS_Convert_Segments_Into_1_Polybeam
             List<Point> Holder = new List<Point>();
             // Pieces close at indices 98, 196 and so on, and the closing point is repeated as the
             // first point of the next piece so neighbouring pieces share a joint. For example, 200
-            // points give pieces 0–98 (99 points), 98–196 (99 points) and 196–199 (4 points).
+            // points give pieces 0–98 (99 points), 98–196 (99 points) and 196–199 (4 points). A last
+            // piece that holds only the shared point, as with 99 points, is dropped.
             for (int i = 0; i < points.Count; i++)
             {
                 Holder.Add(points[i]);
@@ -622,7 +623,10 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                 }
             }
 
-            FinalList.Add(new List<Point>(Holder));
+            if (Holder.Count > 1)
+            {
+                FinalList.Add(new List<Point>(Holder));
+            }
 
             for (int g = 0; g < FinalList.Count; g++)
             {

@@ -125,18 +125,18 @@ public class CoreTests
     }
 
     [Theory]
-    [InlineData(0, new string[0])]
-    [InlineData(1, new[] { "weld 5 main=2 secondary=3", "weld 6 main=3 secondary=4" })]
-    [InlineData(2, new[] { "assembly 5 main=2 parts=3,4" })]
-    public void LongOutlinesAreSplitIntoConnectedPieces(int connect, string[] joins)
+    [InlineData(0, 200, new[] { 99, 99, 4 }, new string[0])]
+    [InlineData(1, 200, new[] { 99, 99, 4 }, new[] { "weld 5 main=2 secondary=3", "weld 6 main=3 secondary=4" })]
+    [InlineData(2, 200, new[] { 99, 99, 4 }, new[] { "assembly 5 main=2 parts=3,4" })]
+    [InlineData(1, 99, new[] { 99 }, new string[0])]
+    public void LongOutlinesAreSplitIntoConnectedPieces(int connect, int count, int[] lengths, string[] joins)
     {
         Beam start = Segment(0, 0, 100, 0);
         new Core(Model, 0, 0, "", "", 0, 0, connect).CreatePolyBeams(start,
-            Enumerable.Range(0, 200).Select(i => new Point(i * 100, i % 2 * 100, 0)).ToList());
+            Enumerable.Range(0, count).Select(i => new Point(i * 100, i % 2 * 100, 0)).ToList());
         string[][] pieces = Saved("polybeam").Select(l => Field(l, "points").Split(';')).ToArray();
-        Assert.Equal(new[] { 99, 99, 4 }, pieces.Select(p => p.Length));
-        Assert.Equal(pieces[0].Last(), pieces[1].First());
-        Assert.Equal(pieces[1].Last(), pieces[2].First());
+        Assert.Equal(lengths, pieces.Select(p => p.Length));
+        Assert.Equal(pieces.Skip(1).Select(p => p.First()), pieces.Select(p => p.Last()).Take(pieces.Length - 1));
         Assert.Equal(joins, Saved("weld").Concat(Saved("assembly")));
     }
 

@@ -51,7 +51,7 @@ namespace CS_Convert_Segments_Into_1_Polybeam
             this.SwapPoints = SwapPoints;
             this.PolybeamName = PolybeamName;
             this.PolybeamClass = PolybeamClass;
-            this.SimplifyBeam = (bool)(SimplifyBeam == 0 ? false : true);
+            this.SimplifyBeam = SimplifyBeam != 0;
             this.ConnectSegments = ConnectPolybeam;
         }
 
@@ -163,7 +163,6 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                 Beam Beam1 = SortedBeamsList[a];
                 double MaxDistanceStart = double.MaxValue;
                 double MaxDistanceEnd = double.MaxValue;
-                b = 0;
                 for (b = 0; b < SortedBeamsList.Count; b++)
                 {
                     if (a != b)
@@ -180,7 +179,6 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                     }
                 }
 
-                b = 0;
                 for (b = 0; b < SortedBeamsList.Count; b++)
                 {
                     if (a != b)
@@ -218,7 +216,6 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                     Beam Beam1 = SortedBeamsList[a];
                     double MaxDistanceStart = double.MaxValue;
                     double MaxDistanceEnd = double.MaxValue;
-                    b = 0;
                     for (b = 0; b < SortedBeamsList.Count; b++)
                     {
                         if (a != b)
@@ -235,7 +232,6 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                         }
                     }
 
-                    b = 0;
                     for (b = 0; b < SortedBeamsList.Count; b++)
                     {
                         if (a != b)
@@ -267,7 +263,6 @@ namespace CS_Convert_Segments_Into_1_Polybeam
             // neighbouring end.
             double ClosestDistMax = double.MaxValue;
             int ClosestPosMax = 0;
-            b = 0;
             for (b = 0; b < SortedBeamsList.Count; b++)
             {
                 if (b1 != SortedBeamsList[b])
@@ -289,7 +284,6 @@ namespace CS_Convert_Segments_Into_1_Polybeam
 
             ClosestDistMax = double.MaxValue;
             ClosestPosMax = 0;
-            b = 0;
             for (b = 0; b < SortedBeamsList.Count; b++)
             {
                 if (b2 != SortedBeamsList[b])
@@ -428,7 +422,6 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                             this.BeamPoints.Add(StartingBeam.StartPoint);
                         }
 
-                        a = 0;
                         for (a = 0; a < BeamPoints.Count; a++)
                         {
                             this.BeamPoints.Add(BeamPoints[a]);
@@ -670,7 +663,7 @@ namespace CS_Convert_Segments_Into_1_Polybeam
         {
             for (int i = 0; i < SelectedObjects.Count; i++)
             {
-                bool delete = SelectedObjects[i].Delete();
+                SelectedObjects[i].Delete();
             }
         }
 

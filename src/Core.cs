@@ -161,8 +161,8 @@ namespace CS_Convert_Segments_Into_1_Polybeam
             for (a = 0; a < SortedBeamsList.Count; a++)
             {
                 Beam Beam1 = SortedBeamsList[a];
-                double MaxDistanceStart = double.MaxValue;
-                double MaxDistanceEnd = double.MaxValue;
+                double MinDistanceStart = double.MaxValue;
+                double MinDistanceEnd = double.MaxValue;
                 for (b = 0; b < SortedBeamsList.Count; b++)
                 {
                     if (a != b)
@@ -172,9 +172,9 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                         double b1e = Distance.PointToPoint(Beam1.StartPoint, Beam2.EndPoint);
 
                         double Beam1Closest = Math.Min(b1s, b1e);
-                        if (Beam1Closest < MaxDistanceStart)
+                        if (Beam1Closest < MinDistanceStart)
                         {
-                            MaxDistanceStart = Beam1Closest;
+                            MinDistanceStart = Beam1Closest;
                         }
                     }
                 }
@@ -188,14 +188,14 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                         double b1e = Distance.PointToPoint(Beam1.EndPoint, Beam2.EndPoint);
 
                         double Beam1Closest = Math.Min(b1s, b1e);
-                        if (Beam1Closest < MaxDistanceEnd)
+                        if (Beam1Closest < MinDistanceEnd)
                         {
-                            MaxDistanceEnd = Beam1Closest;
+                            MinDistanceEnd = Beam1Closest;
                         }
                     }
                 }
 
-                double TempMaximum = Math.Max(MaxDistanceEnd, MaxDistanceStart);
+                double TempMaximum = Math.Max(MinDistanceEnd, MinDistanceStart);
                 if (TempMaximum > Maximum)
                 {
                     Maximum = TempMaximum;
@@ -214,8 +214,8 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                 if (a != PositionOfLargestDelta)
                 {
                     Beam Beam1 = SortedBeamsList[a];
-                    double MaxDistanceStart = double.MaxValue;
-                    double MaxDistanceEnd = double.MaxValue;
+                    double MinDistanceStart = double.MaxValue;
+                    double MinDistanceEnd = double.MaxValue;
                     for (b = 0; b < SortedBeamsList.Count; b++)
                     {
                         if (a != b)
@@ -225,9 +225,9 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                             double b1e = Distance.PointToPoint(Beam1.StartPoint, Beam2.EndPoint);
 
                             double Beam1Closest = Math.Min(b1s, b1e);
-                            if (Beam1Closest < MaxDistanceStart)
+                            if (Beam1Closest < MinDistanceStart)
                             {
-                                MaxDistanceStart = Beam1Closest;
+                                MinDistanceStart = Beam1Closest;
                             }
                         }
                     }
@@ -241,14 +241,14 @@ namespace CS_Convert_Segments_Into_1_Polybeam
                             double b1e = Distance.PointToPoint(Beam1.EndPoint, Beam2.EndPoint);
 
                             double Beam1Closest = Math.Min(b1s, b1e);
-                            if (Beam1Closest < MaxDistanceEnd)
+                            if (Beam1Closest < MinDistanceEnd)
                             {
-                                MaxDistanceEnd = Beam1Closest;
+                                MinDistanceEnd = Beam1Closest;
                             }
                         }
                     }
 
-                    double TempMaximum = Math.Max(MaxDistanceEnd, MaxDistanceStart);
+                    double TempMaximum = Math.Max(MinDistanceEnd, MinDistanceStart);
                     if (TempMaximum > Maximum)
                     {
                         Maximum = TempMaximum;
@@ -492,9 +492,9 @@ namespace CS_Convert_Segments_Into_1_Polybeam
             // Lists with fewer than three points are left unchanged.
             while (counter < list.Count - 2)
             {
-                bool StatementTrue = CheckIfPointIsBetween(list[counter], list[counter + 1], list[counter + 2]);
+                bool PointIsBetween = CheckIfPointIsBetween(list[counter], list[counter + 1], list[counter + 2]);
 
-                if (StatementTrue)
+                if (PointIsBetween)
                 {
                     // After a removal the index steps back, so the same start point is tested
                     // against the next point. A run of collinear points therefore collapses to its
